@@ -1,0 +1,6 @@
+namespace EVBERO.CommissionEngine.Persistence.Interfaces.OT.Tables.Data
+{
+    public interface IUnitOfWork
+    {
+    }
+}
