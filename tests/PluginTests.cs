@@ -5,6 +5,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -22,6 +23,7 @@ namespace Tests
         [Fact]
         public async Task RecordsBecomeActivationHistory()
         {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             var data = await Run(new DataBag<object> { [Constant.Task_Parameter] = Records });
             Assert.Equal(Constant.Plugin_Process_Status_Success, data[Constant.Plugin_Process_Status]);
             var history = JsonConvert.DeserializeObject<List<CommissionPrepaiedHistoryDto>>(data[Constant.Plugin_Process_Key_ActivationHistory]);

@@ -80,7 +80,7 @@ DateTimeStyles.AllowWhiteSpaces, out StartDate);
                             UserID = itemData.UserID,
                             PlanName = itemData.PlanName,
                             PlanCode = itemData.PlanCode,
-                            PlanPrice = double.Parse(ServicePrice),
+                            PlanPrice = double.Parse(ServicePrice, CultureInfo.InvariantCulture),
                             DateTime = StartDate
                         };
                         commissionOrderHistoryView.Add(commissionOrderHistory);
